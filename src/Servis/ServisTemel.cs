@@ -1,4 +1,7 @@
+using System;
 using System.Data;
+using System.Threading.Tasks;
+using Dapper;
 using SellaZo.Servis;
 using Microsoft.Extensions.Configuration;
 
@@ -37,6 +40,23 @@ namespace SellaZo.Servis
         protected void Hata(string mesaj)
         {
             U.IslemServis.Hata(mesaj);
+        }
+
+        /// <summary>
+        /// Runs a procedure that returns nothing and records its outcome: "OK", or the error.
+        /// </summary>
+        protected async Task ProsedurCalistir(string prosedur, DynamicParameters dp)
+        {
+            try
+            {
+                await conn.ExecuteAsync(prosedur, dp, commandType: CommandType.StoredProcedure);
+
+                Basarili("OK");
+            }
+            catch (Exception e)
+            {
+                Hata(e.Message);
+            }
         }
     }
 }

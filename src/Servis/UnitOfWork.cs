@@ -20,7 +20,7 @@ namespace SellaZo.Servis
         public IslemServis IslemServis => ServisGetir<IslemServis>();
         public KullaniciServis KullaniciServis => ServisGetir<KullaniciServis>();
         public JwtTokenServis JwtTokenServis => ServisGetir<JwtTokenServis>();
-        public ControllerBase MesajServis => ServisGetir<ControllerBase>();
+        public MesajServis MesajServis => ServisGetir<MesajServis>();
         public LoginServis LoginServis => ServisGetir<LoginServis>();
         public KasaServis KasaServis => ServisGetir<KasaServis>();
         public SubeServis SubeServis => ServisGetir<SubeServis>();

@@ -18,12 +18,12 @@ namespace SellaZo.Servis
     /// not returned; they are recorded as notifications through the inherited Basarili and Hata
     /// helpers.
     /// </summary>
-    public class ControllerBase : ServisTemel
+    public class MesajServis : ServisTemel
     {
         private IConfiguration _config;
         private readonly INotificationService _notificationService;
 
-        public ControllerBase(UnitOfWork u, IConfiguration config, IDbConnection connection, INotificationService notificationService)
+        public MesajServis(UnitOfWork u, IConfiguration config, IDbConnection connection, INotificationService notificationService)
             : base(u, config, connection)
         {
             _config = config;

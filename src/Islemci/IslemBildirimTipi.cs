@@ -1,0 +1,10 @@
+namespace SellaZo.Islemci
+{
+    public enum IslemBildirimTipi
+    {
+        Basarili,
+        Uyari,
+        Hata,
+        Bilgi
+    }
+}

@@ -1,0 +1,9 @@
+namespace SellaZo.Servis
+{
+    /// <summary>
+    /// Marks the services that UnitOfWork hands out.
+    /// </summary>
+    public interface IServis
+    {
+    }
+}

@@ -1,0 +1,182 @@
+-- The Back end database: its tables, and the SQL functions that the services call under the
+-- names of the stored procedures. Npgsql calls a function as SELECT * FROM name("NAME" := $1, ...),
+-- so parameters are quoted and upper-case, as the C# names them. Loading it again keeps the data.
+
+CREATE TABLE IF NOT EXISTS SUBE (
+    ID serial PRIMARY KEY,
+    SUBEADI text NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS KASA (
+    ID serial PRIMARY KEY,
+    KASAKODU text NOT NULL,
+    SUBEID integer NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS KULLANICI (
+    ID serial PRIMARY KEY,
+    KULLANICIKODU text NOT NULL,
+    KULLANICIADI text,
+    SIFRE text,
+    TELEFON text,
+    DEVICEID text,
+    AKTIF integer NOT NULL DEFAULT 1,
+    SUBEID integer NOT NULL DEFAULT 0,
+    ADMIN integer NOT NULL DEFAULT 0,
+    ISANDROID integer NOT NULL DEFAULT 0,
+    DEVICESDK text
+);
+
+-- Permission ids are given by the wider system; a message type is the id of its permission.
+CREATE TABLE IF NOT EXISTS YETKI (
+    ID integer PRIMARY KEY,
+    YETKIKODU text NOT NULL,
+    YETKIADI text
+);
+
+CREATE TABLE IF NOT EXISTS KULLANICIYETKI (
+    KULLANICIID integer NOT NULL,
+    YETKIID integer NOT NULL,
+    PRIMARY KEY (KULLANICIID, YETKIID)
+);
+
+-- YETKILIID is the user who answers the department's requests.
+CREATE TABLE IF NOT EXISTS DEPARTMAN (
+    ID serial PRIMARY KEY,
+    DEPARTMANADI text NOT NULL,
+    YETKILIID integer
+);
+
+-- DURUM: B waiting, O approved, R rejected, N a plain message.
+CREATE TABLE IF NOT EXISTS CEPONAY (
+    ID serial PRIMARY KEY,
+    GUID uuid NOT NULL,
+    KIMDEN text,
+    KIME text,
+    CLIENTTOKEN text,
+    SUBEADI text,
+    KASAKODU text,
+    TELEFON text,
+    MESAJ text,
+    MESAJTIPI integer NOT NULL DEFAULT 0,
+    DURUM text,
+    MESAJTARIHI timestamp NOT NULL DEFAULT LOCALTIMESTAMP,
+    PROGRAMTIPI text
+);
+
+-- Users by code and password, and by branch where SUBEID is given, with the branch's name.
+CREATE OR REPLACE FUNCTION SP_KULLANICI_LOGIN("KULLANICIKODU" text, "SIFRE" text, "SUBEID" integer DEFAULT NULL)
+RETURNS TABLE (ID integer, KULLANICIKODU text, KULLANICIADI text, SIFRE text, TELEFON text, DEVICEID text,
+               AKTIF integer, SUBEID integer, SUBEADI text, ADMIN integer, ISANDROID integer, DEVICESDK text)
+LANGUAGE sql AS $$
+    SELECT k.ID, k.KULLANICIKODU, k.KULLANICIADI, k.SIFRE, k.TELEFON, k.DEVICEID,
+           k.AKTIF, k.SUBEID, s.SUBEADI, k.ADMIN, k.ISANDROID, k.DEVICESDK
+    FROM KULLANICI k
+    LEFT JOIN SUBE s ON s.ID = k.SUBEID
+    WHERE k.KULLANICIKODU = $1 AND k.SIFRE = $2 AND ($3 IS NULL OR k.SUBEID = $3)
+    ORDER BY k.ID
+$$;
+
+-- ID 0 inserts a new user; another ID updates that user, or adds it under that ID (users from
+-- the centre keep their ids).
+CREATE OR REPLACE FUNCTION SP_KULLANICI_INSERT_UPDATE("ID" integer, "KULLANICIKODU" text, "KULLANICIADI" text,
+    "SIFRE" text, "TELEFON" text, "DEVICEID" text, "AKTIF" integer, "SUBEID" integer, "ADMIN" integer,
+    "ISANDROID" integer, "DEVICESDK" text)
+RETURNS void LANGUAGE plpgsql AS $$
+BEGIN
+    IF "ID" = 0 THEN
+        INSERT INTO KULLANICI (KULLANICIKODU, KULLANICIADI, SIFRE, TELEFON, DEVICEID, AKTIF, SUBEID, ADMIN, ISANDROID, DEVICESDK)
+        VALUES ("KULLANICIKODU", "KULLANICIADI", "SIFRE", "TELEFON", "DEVICEID", "AKTIF", "SUBEID", "ADMIN", "ISANDROID", "DEVICESDK");
+    ELSE
+        INSERT INTO KULLANICI (ID, KULLANICIKODU, KULLANICIADI, SIFRE, TELEFON, DEVICEID, AKTIF, SUBEID, ADMIN, ISANDROID, DEVICESDK)
+        VALUES ("ID", "KULLANICIKODU", "KULLANICIADI", "SIFRE", "TELEFON", "DEVICEID", "AKTIF", "SUBEID", "ADMIN", "ISANDROID", "DEVICESDK")
+        ON CONFLICT (ID) DO UPDATE SET KULLANICIKODU = EXCLUDED.KULLANICIKODU, KULLANICIADI = EXCLUDED.KULLANICIADI,
+            SIFRE = EXCLUDED.SIFRE, TELEFON = EXCLUDED.TELEFON, DEVICEID = EXCLUDED.DEVICEID, AKTIF = EXCLUDED.AKTIF,
+            SUBEID = EXCLUDED.SUBEID, ADMIN = EXCLUDED.ADMIN, ISANDROID = EXCLUDED.ISANDROID, DEVICESDK = EXCLUDED.DEVICESDK;
+        -- New users must not be numbered into an id that came from the centre.
+        PERFORM setval(pg_get_serial_sequence('kullanici', 'id'), (SELECT max(k.ID) FROM KULLANICI k));
+    END IF;
+END $$;
+
+CREATE OR REPLACE FUNCTION SP_KULLANICI_DEVICE_UPDATE("ID" integer, "DEVICEID" text, "ISANDROID" integer, "DEVICESDK" text)
+RETURNS void LANGUAGE sql AS $$
+    UPDATE KULLANICI SET DEVICEID = $2, ISANDROID = $3, DEVICESDK = $4 WHERE ID = $1
+$$;
+
+CREATE OR REPLACE FUNCTION SP_KULLANICI_SIL("ID" integer)
+RETURNS void LANGUAGE sql AS $$
+    DELETE FROM KULLANICI WHERE ID = $1
+$$;
+
+-- An id of 0 and an empty code do not filter.
+CREATE OR REPLACE FUNCTION SP_YETKI_LIST("YETKIID" integer, "YETKIKODU" text)
+RETURNS SETOF YETKI LANGUAGE sql AS $$
+    SELECT * FROM YETKI y
+    WHERE ($1 = 0 OR y.ID = $1) AND (coalesce($2, '') = '' OR y.YETKIKODU = $2)
+    ORDER BY y.ID
+$$;
+
+CREATE OR REPLACE FUNCTION SP_KULLANICI_YETKI_LIST("KULLANICIID" integer)
+RETURNS SETOF YETKI LANGUAGE sql AS $$
+    SELECT y.* FROM YETKI y
+    JOIN KULLANICIYETKI ky ON ky.YETKIID = y.ID
+    WHERE ky.KULLANICIID = $1
+    ORDER BY y.ID
+$$;
+
+CREATE OR REPLACE FUNCTION SP_KULLANICI_YETKI_INSERT("KULLANICIID" integer, "YETKIID" integer)
+RETURNS void LANGUAGE sql AS $$
+    INSERT INTO KULLANICIYETKI (KULLANICIID, YETKIID) VALUES ($1, $2) ON CONFLICT DO NOTHING
+$$;
+
+CREATE OR REPLACE FUNCTION SP_KULLANICI_YETKI_SIL("KULLANICIID" integer)
+RETURNS void LANGUAGE sql AS $$
+    DELETE FROM KULLANICIYETKI WHERE KULLANICIID = $1
+$$;
+
+-- The users of the branch who hold permission YETKIID, where the branch has that till.
+CREATE OR REPLACE FUNCTION SP_SUBE_KASA_YETKILI_LIST("SUBEADI" text, "KASAKODU" text, "YETKIID" integer)
+RETURNS TABLE (ID integer, KULLANICIADI text, TELEFON text, DEVICEID text, ISANDROID integer, KASAKODU text, SUBE text)
+LANGUAGE sql AS $$
+    SELECT k.ID, k.KULLANICIADI, k.TELEFON, k.DEVICEID, k.ISANDROID, ka.KASAKODU, s.SUBEADI
+    FROM SUBE s
+    JOIN KASA ka ON ka.SUBEID = s.ID
+    JOIN KULLANICI k ON k.SUBEID = s.ID
+    JOIN KULLANICIYETKI ky ON ky.KULLANICIID = k.ID
+    WHERE s.SUBEADI = $1 AND ka.KASAKODU = $2 AND ky.YETKIID = $3
+    ORDER BY k.ID
+$$;
+
+CREATE OR REPLACE FUNCTION SP_DEPARTMAN_YETKILI_LIST("DEPARTMANADI" text)
+RETURNS TABLE (ID integer, KULLANICIADI text, TELEFON text, DEVICEID text, ISANDROID integer)
+LANGUAGE sql AS $$
+    SELECT k.ID, k.KULLANICIADI, k.TELEFON, k.DEVICEID, k.ISANDROID
+    FROM DEPARTMAN d
+    JOIN KULLANICI k ON k.ID = d.YETKILIID
+    WHERE d.DEPARTMANADI = $1
+    ORDER BY d.ID
+$$;
+
+-- The device id is stored as the message's CLIENTTOKEN, the token it is pushed to.
+CREATE OR REPLACE FUNCTION SP_CEP_ONAY_INSERT("GUID" text, "KIMDEN" text, "KIME" text, "SUBEADI" text,
+    "KASAKODU" text, "TELEFON" text, "DEVICEID" text, "MESAJ" text, "MESAJTIPI" integer, "DURUM" text,
+    "PROGRAMTIPI" text)
+RETURNS void LANGUAGE sql AS $$
+    INSERT INTO CEPONAY (GUID, KIMDEN, KIME, CLIENTTOKEN, SUBEADI, KASAKODU, TELEFON, MESAJ, MESAJTIPI, DURUM, PROGRAMTIPI)
+    VALUES ($1::uuid, $2, $3, $7, $4, $5, $6, $8, $9, $10, $11)
+$$;
+
+-- The messages with that GUID or, with no GUID, those to KIME stored on the day of MESAJTARIHI.
+CREATE OR REPLACE FUNCTION SP_CEP_ONAY_LIST("GUID" text DEFAULT NULL, "MESAJTARIHI" timestamptz DEFAULT NULL,
+    "KIME" text DEFAULT NULL)
+RETURNS SETOF CEPONAY LANGUAGE sql AS $$
+    SELECT * FROM CEPONAY c
+    WHERE CASE WHEN $1 IS NOT NULL THEN c.GUID = $1::uuid
+               ELSE c.MESAJTARIHI::date = $2::date AND c.KIME = $3 END
+    ORDER BY c.ID
+$$;
+
+CREATE OR REPLACE FUNCTION SP_CEP_ONAY_UPDATE("GUID" text, "DURUM" text)
+RETURNS void LANGUAGE sql AS $$
+    UPDATE CEPONAY SET DURUM = $2 WHERE GUID = $1::uuid
+$$;
