@@ -23,7 +23,7 @@ namespace BackEnd.Tests
         private int[] YetkiEkle(string kod)
         {
             return _uygulama.Sql<int>(@"INSERT INTO YETKI (ID, YETKIKODU, YETKIADI)
-                SELECT coalesce(max(ID), 1000) + n, @kod || n, 'Deneme' FROM YETKI, generate_series(1, 2) n GROUP BY n
+                SELECT (SELECT coalesce(max(ID), 1000) FROM YETKI) + n, @kod || n, 'Deneme' FROM generate_series(1, 2) n
                 RETURNING ID", new { kod }).OrderBy(id => id).ToArray();
         }
 
