@@ -29,8 +29,7 @@ namespace SoldeLia.Servis
                 // The phone answers the request through this GUID.
                 Data = new Dictionary<string, string>
                 {
-                    { "GUID", mesaj.GUID.ToString() },
-                    { "MESAJTIPI", mesaj.MESAJTIPI.ToString() }
+                    { "GUID", mesaj.GUID.ToString() }
                 }
             };
 
