@@ -8,7 +8,8 @@ pointing at this server) and a certificate for fcm.googleapis.com, then serves o
 - POST /token: checks the service account's signed JWT assertion and hands out an access token;
 - CONNECT fcm.googleapis.com:443, as the HTTPS proxy that the program is given: it ends TLS with
   its own certificate and answers POST /v1/projects/{id}/messages:send, for an access token it
-  handed out, with {"name": "projects/{id}/messages/N"}, appending each message to DIR/mesajlar.log.
+  handed out, with {"name": "projects/{id}/messages/N"}, appending each message to DIR/mesajlar.log;
+  like FCM, it refuses a message without a token or whose notification and data pass 4096 bytes.
 
 Usage: google_stub.py DIR PORT  (then GOOGLE_APPLICATION_CREDENTIALS=DIR/hizmet-hesabi.json,
 HTTPS_PROXY=http://127.0.0.1:PORT, SSL_CERT_FILE=DIR/fcm.pem)
@@ -126,6 +127,9 @@ class Handler(BaseHTTPRequestHandler):
         if not message.get("token"):
             return self.answer(400, {"error": {"code": 400, "status": "INVALID_ARGUMENT",
                                                "message": "The registration token is missing."}})
+        if len(json.dumps({k: message.get(k) for k in ("notification", "data")}).encode()) > 4096:
+            return self.answer(400, {"error": {"code": 400, "status": "INVALID_ARGUMENT",
+                                               "message": "Message is too big."}})
         with lock:
             name = f"projects/{match.group(1)}/messages/{next(message_numbers)}"
             with open(path("mesajlar.log"), "a") as f:

@@ -22,8 +22,8 @@ namespace SellaZo.Controllers
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
             Summary = "Kullanıcı Girişi"
         )]
-        [HttpGet("Login")]
-        public async Task<IslemSonucu<List<LoginExtend>>> Login(string kullaniciKodu, string sifre, int subeid)
+        [HttpPost("Login")]
+        public async Task<IslemSonucu<List<LoginExtend>>> Login([FromForm] string kullaniciKodu, [FromForm] string sifre, [FromForm] int subeid)
         {
             IslemSonucu<List<LoginExtend>> t = await IslemYap(() => {
                 return _u.LoginServis.Login(kullaniciKodu, sifre, subeid);

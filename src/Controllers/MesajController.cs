@@ -86,7 +86,6 @@ namespace SellaZo.Controllers
             Summary = @"Notification Göndermek İçin Kullanılır."
         )]
         [HttpPost("SendNotification")]
-        [AllowAnonymous]
         public async Task<IslemSonucu> SendNotification(SendNotificationRequest req)
         {
             IslemSonucu t = await IslemYap(() => {

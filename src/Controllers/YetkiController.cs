@@ -50,6 +50,7 @@ namespace SellaZo.Controllers
             Summary = "Kullanıcıya Yetki Eklemek İçin Kullanılır."
         )]
         [HttpPost("InsertKullaniciYetki")]
+        [Authorize(AuthenticationSchemes = "Bearer")]
         public async Task<IslemSonucu> InsertKullaniciYetki(int kullaniciId,int yetkiId)
         {
             IslemSonucu t = await IslemYap(() => {
@@ -62,6 +63,7 @@ namespace SellaZo.Controllers
             Summary = "Kullanıcının Yetkilerini Silmek İçin Kullanılır."
         )]
         [HttpDelete("KullaniciYetkiSil")]
+        [Authorize(AuthenticationSchemes = "Bearer")]
         public async Task<IslemSonucu> KullaniciYetkiSil(int kullaniciId)
         {
             IslemSonucu t = await IslemYap(() => {

@@ -158,6 +158,8 @@ namespace SellaZo.Servis
                                     var msjResult = await GetMessageData(param.GUID, null, null);
 
                                     await _notificationService.SendNotification(msjResult[0], item.DEVICEID);
+
+                                    Basarili("OK");
                                 }
                                 catch (Exception e)
                                 {
@@ -173,8 +175,6 @@ namespace SellaZo.Servis
                                 {
                                     conn.Close();
                                 }
-
-                                Basarili("OK");
                             }
                         }
                     }

@@ -47,6 +47,9 @@ namespace BackEnd.Tests
 
             Assert.Equal(HttpStatusCode.Unauthorized, (await istemci.GetAsync("api/Kullanici/UpdateData")).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, (await istemci.GetAsync("api/Mesaj/GetStatus?guid=x")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await istemci.PostAsJsonAsync("api/Mesaj/SendNotification", new { Token = "cihaz", Title = "t", Body = "b" })).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await istemci.PostAsync("api/Yetki/InsertKullaniciYetki?kullaniciId=1&yetkiId=1", null)).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await istemci.DeleteAsync("api/Yetki/KullaniciYetkiSil?kullaniciId=1")).StatusCode);
         }
 
         [Fact]

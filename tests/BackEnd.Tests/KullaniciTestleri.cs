@@ -29,9 +29,11 @@ namespace BackEnd.Tests
             string kod = Uygulama.Benzersiz("mobil");
             int id = _uygulama.KullaniciEkle(kod, "gizli", subeId);
 
-            var bulunan = await istemci.GetFromJsonAsync<Yanit<List<LoginExtend>>>($"api/Kullanici/Login?kullaniciKodu={kod}&sifre=gizli&subeid={subeId}");
-            var yanlisSifre = await istemci.GetFromJsonAsync<Yanit<List<LoginExtend>>>($"api/Kullanici/Login?kullaniciKodu={kod}&sifre=yanlis&subeid={subeId}");
-            var baskaSube = await istemci.GetFromJsonAsync<Yanit<List<LoginExtend>>>($"api/Kullanici/Login?kullaniciKodu={kod}&sifre=gizli&subeid={subeId + 1}");
+            async Task<Yanit<List<LoginExtend>>> Login(string sifre, int subeid) => await (await istemci.PostAsync("api/Kullanici/Login", new FormUrlEncodedContent(new Dictionary<string, string>
+                { { "kullaniciKodu", kod }, { "sifre", sifre }, { "subeid", subeid.ToString() } }))).Content.ReadFromJsonAsync<Yanit<List<LoginExtend>>>();
+            var bulunan = await Login("gizli", subeId);
+            var yanlisSifre = await Login("yanlis", subeId);
+            var baskaSube = await Login("gizli", subeId + 1);
 
             LoginExtend satir = Assert.Single(bulunan.Sonuc);
             Assert.Equal(id, satir.ID);

@@ -82,8 +82,13 @@ namespace BackEnd.Tests
             var (subeAdi, kullanicilar) = Kasa(999, ilkCihaz, null, ikinciCihaz);
 
             await Gonder(istemci, "api/Mesaj/SendMessage", Istek(subeAdi, 999));
+            MesajRequest uzun = Istek(subeAdi, 999);
+            uzun.MESAJ = new string('x', 5000);
+            Yanit<object> gitmeyen = await Gonder(istemci, "api/Mesaj/SendMessage", uzun);
 
-            List<MesajRow> mesajlar = Mesajlar(subeAdi);
+            Assert.Equal(2, gitmeyen.Mesajlar.Count);
+            Assert.DoesNotContain("OK", gitmeyen.Mesajlar);
+            List<MesajRow> mesajlar = Mesajlar(subeAdi).Take(2).ToList();
             Assert.Equal(new[] { kullanicilar[0], kullanicilar[2] }, mesajlar.Select(m => m.KIME));
             Assert.NotEqual(mesajlar[0].GUID, mesajlar[1].GUID);
             Assert.Equal(mesajlar[0].GUID.ToString(), Assert.Single(Uygulama.Pushlar(ilkCihaz)).GetProperty("data").GetProperty("GUID").GetString());
@@ -157,12 +162,12 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public async Task SendNotification_tokensiz_verilen_cihaza_gonderir_ve_FCM_kimligini_bildirir()
+        public async Task SendNotification_verilen_cihaza_gonderir_ve_FCM_kimligini_bildirir()
         {
             string cihaz = Uygulama.Benzersiz("cihaz");
             SendNotificationRequest istek = new SendNotificationRequest { Token = cihaz, Title = "Başlık", Body = "Gövde", Data = new Dictionary<string, string> { { "anahtar", "deger" } } };
 
-            Yanit<object> sonuc = await Gonder(_uygulama.CreateClient(), "api/Mesaj/SendNotification", istek);
+            Yanit<object> sonuc = await Gonder(await _uygulama.GirisliIstemci(), "api/Mesaj/SendNotification", istek);
 
             JsonElement push = Assert.Single(Uygulama.Pushlar(cihaz));
             Assert.StartsWith("projects/backend-yerel/messages/", Assert.Single(sonuc.Mesajlar));

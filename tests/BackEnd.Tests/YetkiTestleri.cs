@@ -50,7 +50,7 @@ namespace BackEnd.Tests
         {
             int[] idler = YetkiEkle(Uygulama.Benzersiz("YETKI"));
             int kullaniciId = _uygulama.KullaniciEkle(Uygulama.Benzersiz("yetkili"));
-            HttpClient istemci = _uygulama.CreateClient();
+            HttpClient istemci = await _uygulama.GirisliIstemci();
 
             foreach (int yetkiId in idler)
             {
