@@ -25,10 +25,9 @@ namespace SellaZo.Controllers
         [HttpPost("Login")]
         public async Task<IslemSonucu<List<LoginExtend>>> Login([FromForm] string kullaniciKodu, [FromForm] string sifre, [FromForm] int subeid)
         {
-            IslemSonucu<List<LoginExtend>> t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.LoginServis.Login(kullaniciKodu, sifre, subeid);
                 });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -37,10 +36,9 @@ namespace SellaZo.Controllers
         [HttpGet("UpdateData")]
         public async Task<IslemSonucu> UpdateData()
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.LoginServis.UpdateData();
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -49,10 +47,9 @@ namespace SellaZo.Controllers
         [HttpPost("UpdateUser")]
         public async Task<IslemSonucu> UpdateUser(LoginResult param)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.LoginServis.InsertUptadeUser(param);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -61,10 +58,9 @@ namespace SellaZo.Controllers
         [HttpPost("UpdateDevice")]
         public async Task<IslemSonucu> UpdateDevice(int kullaniciId, string deviceId, int isAndroid, string deviceSdk)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.LoginServis.UpdateDevice(kullaniciId, deviceId, isAndroid, deviceSdk);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -73,10 +69,9 @@ namespace SellaZo.Controllers
         [HttpDelete("KullaniciSil")]
         public async Task<IslemSonucu> KullaniciSil(int Id)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.KullaniciServis.KullaniciSil(Id);
             });
-            return t;
         }
     }
 }

@@ -24,10 +24,9 @@ namespace SellaZo.Controllers
         [HttpGet("GetMessageData")]
         public async Task<IslemSonucu<List<MesajRow>>> GetMessageData(string guid, DateTime clickTime, string kime)
         {
-            IslemSonucu<List<MesajRow>> t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.MesajServis.GetMessageData(guid, clickTime, kime);
              });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -36,10 +35,9 @@ namespace SellaZo.Controllers
         [HttpGet("GetStatus")]
         public async Task<IslemSonucu<MesajResult>> GetStatus(string guid)
         {
-            IslemSonucu<MesajResult> t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.MesajServis.GetStatus(guid);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -48,11 +46,10 @@ namespace SellaZo.Controllers
         [HttpPost("SendMessage")]
         public async Task<IslemSonucu> SendMessage(MesajRequest param)
         {
-            IslemSonucu t = await IslemYap(() =>
+            return await IslemYap(() =>
             {
                 return _u.MesajServis.SendMessage(param);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -61,11 +58,10 @@ namespace SellaZo.Controllers
         [HttpPost("SendDepartmanMessage")]
         public async Task<IslemSonucu> SendDepartmanMessage(MesajDepartmanRequest param)
         {
-            IslemSonucu t = await IslemYap(() =>
+            return await IslemYap(() =>
             {
                 return _u.MesajServis.SendDepartmanMessage(param);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -74,11 +70,10 @@ namespace SellaZo.Controllers
         [HttpPost("UpdateStatus")]
         public async Task<IslemSonucu>UpdateStatus(UpdateRequest param)
         {
-            IslemSonucu t = await IslemYap(()=>
+            return await IslemYap(()=>
             {
                 return _u.MesajServis.UpdateStatus(param);
             });
-            return t;
         }
 
 
@@ -88,10 +83,9 @@ namespace SellaZo.Controllers
         [HttpPost("SendNotification")]
         public async Task<IslemSonucu> SendNotification(SendNotificationRequest req)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.MesajServis.SendNotification(req);
             });
-            return t;
         }
     }
 }

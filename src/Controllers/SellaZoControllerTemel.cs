@@ -18,42 +18,34 @@ namespace SellaZo.Controllers
 
         protected async Task<IslemSonucu<T>> IslemYap<T>(Func<Task<T>> func)
         {
-            IslemSonucu<T> sonuc = await _u.IslemServis.IslemYap(async () =>
+            return await _u.IslemServis.IslemYap(async () =>
             {
                 return await func();
             });
-
-            return sonuc;
         }
 
         protected async Task<IslemSonucu> IslemYap(Func<Task> func)
         {
-            IslemSonucu sonuc = await _u.IslemServis.IslemYap(async () =>
+            return await _u.IslemServis.IslemYap(async () =>
             {
                 await func();
             });
-
-            return sonuc;
         }
 
         protected IslemSonucu<T> IslemYap<T>(Func<T> func)
         {
-            IslemSonucu<T> sonuc = _u.IslemServis.IslemYap(() =>
+            return _u.IslemServis.IslemYap(() =>
             {
                 return func();
             });
-
-            return sonuc;
         }
 
         protected IslemSonucu IslemYap(Action func)
         {
-            IslemSonucu sonuc = _u.IslemServis.IslemYap(() =>
+            return _u.IslemServis.IslemYap(() =>
             {
                 func();
             });
-
-            return sonuc;
         }
     }
 }

@@ -28,10 +28,9 @@ namespace SellaZo.Controllers
         [HttpGet("GetYetkiList")]
         public async Task<IslemSonucu<YetkiList>> GetYetkiList(int yetkiId,string yetkiKodu)
         {
-            IslemSonucu<YetkiList> t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.YetkiServis.GetYetkiList(yetkiId, yetkiKodu);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -40,10 +39,9 @@ namespace SellaZo.Controllers
         [HttpGet("GetKullaniciYetkiList")]
         public async Task<IslemSonucu<UserYetkiList>> GetKullaniciYetkiList(int kullaniciId)
         {
-            IslemSonucu<UserYetkiList> t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.YetkiServis.GetKullanıcıYetkiList(kullaniciId);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -53,10 +51,9 @@ namespace SellaZo.Controllers
         [Authorize(AuthenticationSchemes = "Bearer")]
         public async Task<IslemSonucu> InsertKullaniciYetki(int kullaniciId,int yetkiId)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.YetkiServis.InsertKullaniciYetki(kullaniciId, yetkiId);
             });
-            return t;
         }
 
         [Swashbuckle.AspNetCore.Annotations.SwaggerOperation(
@@ -66,10 +63,9 @@ namespace SellaZo.Controllers
         [Authorize(AuthenticationSchemes = "Bearer")]
         public async Task<IslemSonucu> KullaniciYetkiSil(int kullaniciId)
         {
-            IslemSonucu t = await IslemYap(() => {
+            return await IslemYap(() => {
                 return _u.YetkiServis.DeleteKullaniciYetki(kullaniciId);
             });
-            return t;
         }
     }
 }
