@@ -150,7 +150,7 @@ namespace SellaZo.Servis
                                     dp.Add("@DURUM", param.DURUM);
                                     dp.Add("@PROGRAMTIPI", param.PROGRAMTIPI);
 
-                                    int affected = await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
+                                    await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
 
                                     // Reads the stored row back so the push carries what the
                                     // procedure saved. If no row comes back, indexing throws and
@@ -199,11 +199,6 @@ namespace SellaZo.Servis
                     // reported as not logged in even when later rows have one.
                     if (!string.IsNullOrEmpty(kasaResult.ToList()[0].DEVICEID))
                     {
-                        NotificationModel notification = new NotificationModel();
-                        DataModel dm = new DataModel();
-
-                        int affected = 0;
-
                         if (conn.State != ConnectionState.Open)
                         {
                             conn.Open();
@@ -224,7 +219,7 @@ namespace SellaZo.Servis
                             dp.Add("@DURUM", param.DURUM);
                             dp.Add("@PROGRAMTIPI", param.PROGRAMTIPI);
 
-                            affected = await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
+                            await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
 
                             // Closed before GetMessageData runs its own query. Any failure inside
                             // this try is recorded as an error, not thrown.
@@ -279,11 +274,6 @@ namespace SellaZo.Servis
             {
                 if (!string.IsNullOrEmpty(kasaResult.ToList()[0].DEVICEID))
                 {
-                    NotificationModel notification = new NotificationModel();
-                    DataModel dm = new DataModel();
-
-                    int affected = 0;
-
                     if (conn.State != ConnectionState.Open)
                     {
                         conn.Open();
@@ -313,7 +303,7 @@ namespace SellaZo.Servis
                         dp.Add("@DURUM", param.DURUM);
                         dp.Add("@PROGRAMTIPI", param.PROGRAMTIPI);
 
-                        affected = await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
+                        await conn.ExecuteAsync("SP_CEP_ONAY_INSERT", dp, commandType: CommandType.StoredProcedure);
 
                         if (conn.State == ConnectionState.Open)
                         {
@@ -369,13 +359,13 @@ namespace SellaZo.Servis
                     Data = req.Data
                 };
 
-                var task = await FirebaseMessaging.DefaultInstance.SendAsync(message);
+                string messageId = await FirebaseMessaging.DefaultInstance.SendAsync(message);
 
-                Basarili(task.ToString());
+                Basarili(messageId);
             }
             catch (Exception e)
             {
-                Hata(e.Message.ToString());
+                Hata(e.Message);
             }
         }
 
@@ -385,8 +375,6 @@ namespace SellaZo.Servis
         /// </summary>
         public async Task UpdateStatus(UpdateRequest param)
         {
-            int affected = 0;
-
             if (conn.State != ConnectionState.Open)
             {
                 conn.Open();
@@ -398,7 +386,7 @@ namespace SellaZo.Servis
                 dp.Add("@GUID", param.GUID);
                 dp.Add("@DURUM", param.DURUM);
 
-                affected = await conn.ExecuteAsync("SP_CEP_ONAY_UPDATE", dp, commandType: CommandType.StoredProcedure);
+                await conn.ExecuteAsync("SP_CEP_ONAY_UPDATE", dp, commandType: CommandType.StoredProcedure);
 
                 if (conn.State == ConnectionState.Open)
                 {
