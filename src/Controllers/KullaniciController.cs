@@ -48,7 +48,7 @@ namespace SellaZo.Controllers
         public async Task<IslemSonucu> UpdateUser(LoginResult param)
         {
             return await IslemYap(() => {
-                return _u.LoginServis.InsertUptadeUser(param);
+                return _u.LoginServis.InsertUpdateUser(param);
             });
         }
 

@@ -40,7 +40,7 @@ namespace SellaZo.Controllers
         public async Task<IslemSonucu<UserYetkiList>> GetKullaniciYetkiList(int kullaniciId)
         {
             return await IslemYap(() => {
-                return _u.YetkiServis.GetKullanıcıYetkiList(kullaniciId);
+                return _u.YetkiServis.GetKullaniciYetkiList(kullaniciId);
             });
         }
 

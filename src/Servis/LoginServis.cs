@@ -44,14 +44,14 @@ namespace SellaZo.Servis
 
             foreach (LoginResult kullanici in merkez.kullanicilar)
             {
-                await InsertUptadeUser(kullanici);
+                await InsertUpdateUser(kullanici);
             }
         }
 
         /// <summary>
         /// ID 0 inserts a new user; any other ID updates that user, or adds it under that ID.
         /// </summary>
-        public async Task InsertUptadeUser(LoginResult param)
+        public async Task InsertUpdateUser(LoginResult param)
         {
             DynamicParameters dp = new DynamicParameters();
 

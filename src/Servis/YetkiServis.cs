@@ -29,7 +29,7 @@ namespace SellaZo.Servis
             return new YetkiList() { yetkiler = result.ToList() };
         }
 
-        public async Task<UserYetkiList> GetKullanıcıYetkiList(int kullaniciId)
+        public async Task<UserYetkiList> GetKullaniciYetkiList(int kullaniciId)
         {
             DynamicParameters dp = new DynamicParameters();
 
