@@ -269,10 +269,10 @@ namespace SellaZo.Servis
 
             dp.Add("@DEPARTMANADI", param.DEPARTMAN);
 
-            var kasaResult = await conn.QueryAsync<YetkiliResult>("SP_DEPARTMAN_YETKILI_LIST", dp, commandTimeout: 600, commandType: CommandType.StoredProcedure);
-            if (kasaResult.ToList().Count > 0)
+            var yetkiliResult = await conn.QueryAsync<YetkiliResult>("SP_DEPARTMAN_YETKILI_LIST", dp, commandTimeout: 600, commandType: CommandType.StoredProcedure);
+            if (yetkiliResult.ToList().Count > 0)
             {
-                if (!string.IsNullOrEmpty(kasaResult.ToList()[0].DEVICEID))
+                if (!string.IsNullOrEmpty(yetkiliResult.ToList()[0].DEVICEID))
                 {
                     if (conn.State != ConnectionState.Open)
                     {
@@ -285,19 +285,19 @@ namespace SellaZo.Servis
 
                         // The zone lookup throws if the host has no zone with this ID. The catch
                         // then records it before anything is stored.
-                        TimeZoneInfo easternZone = TimeZoneInfo.FindSystemTimeZoneById("Turkey Standard Time");
-                        DateTimeOffset easternTime = DateTimeOffset.Now;
+                        TimeZoneInfo turkeyZone = TimeZoneInfo.FindSystemTimeZoneById("Turkey Standard Time");
+                        DateTimeOffset serverTime = DateTimeOffset.Now;
 
-                        DateTimeOffset localServerTime = System.TimeZoneInfo.ConvertTime(easternTime, easternZone);
-                        DateTime date = DateTime.Parse(localServerTime.ToString());
+                        DateTimeOffset turkeyTime = System.TimeZoneInfo.ConvertTime(serverTime, turkeyZone);
+                        DateTime date = DateTime.Parse(turkeyTime.ToString());
 
                         dp.Add("@GUID", param.GUID);
                         dp.Add("@KIMDEN", param.KIMDEN);
-                        dp.Add("@KIME", kasaResult.ToList()[0].KULLANICIADI);
+                        dp.Add("@KIME", yetkiliResult.ToList()[0].KULLANICIADI);
                         dp.Add("@SUBEADI", "");
                         dp.Add("@KASAKODU", "");
-                        dp.Add("@TELEFON", kasaResult.ToList()[0].TELEFON);
-                        dp.Add("@DEVICEID", kasaResult.ToList()[0].DEVICEID);
+                        dp.Add("@TELEFON", yetkiliResult.ToList()[0].TELEFON);
+                        dp.Add("@DEVICEID", yetkiliResult.ToList()[0].DEVICEID);
                         dp.Add("@MESAJ", param.MESAJ);
                         dp.Add("@MESAJTIPI", param.MESAJTIPI);
                         dp.Add("@DURUM", param.DURUM);
